@@ -14,7 +14,7 @@ using Xunit;
 namespace MiddleLayer.Tests
 {
     /// <summary>
-    /// Starts the stand-in API server on a free loopback port and points API_BASE_URL at it.
+    /// Starts the stand-in API server on a free loopback port, and stops it at the end.
     /// </summary>
     public class ApiServerFixture : IDisposable
     {
@@ -40,7 +40,6 @@ namespace MiddleLayer.Tests
             };
             server.BeginOutputReadLine();
             ready.Task.Wait(TimeSpan.FromSeconds(60));
-            Environment.SetEnvironmentVariable("API_BASE_URL", baseUrl);
         }
 
         public static int freePort()
@@ -59,6 +58,9 @@ namespace MiddleLayer.Tests
         }
     }
 
+    /// <summary>
+    /// Each test starts with API_BASE_URL pointed at the stand-in.
+    /// </summary>
     public class ApiFetchResultsTests : IClassFixture<ApiServerFixture>
     {
         private readonly ApiServerFixture fixture;
