@@ -33,8 +33,9 @@ app.MapPost("/saveScreenData", async (HttpRequest request) =>
 app.MapPost("/getActiveTasks", async (HttpRequest request) =>
 {
     JObject body = await read(request);
+    int userid = (int)body["userid"];
     int[] companyids = JsonConvert.DeserializeObject<int[]>((string)body["companyids"]);
-    return reply(tasks.Where(t => (int)t["UserFID"] == (int)body["userid"] && companyids.Contains((int)t["CompanyFID"])));
+    return reply(tasks.Where(t => (int)t["UserFID"] == userid && companyids.Contains((int)t["CompanyFID"])));
 });
 
 app.MapPost("/getDesktopAppVersion", async (HttpRequest request) => version((int)(await read(request))["userid"]));
@@ -42,8 +43,9 @@ app.MapPost("/getDesktopAppVersion", async (HttpRequest request) => version((int
 app.MapPost("/updateDesktopAppVersion", async (HttpRequest request) =>
 {
     JObject body = await read(request);
-    versions[(int)body["userid"]] = (string)body["version"];
-    return version((int)body["userid"]);
+    int userid = (int)body["userid"];
+    versions[userid] = (string)body["version"];
+    return version(userid);
 });
 
 app.Run();
