@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 
 namespace MiddleLayer
 {
@@ -13,7 +12,6 @@ namespace MiddleLayer
         /// </summary>
         public static void LogWrite(string ErrorType, string logMessage)
         {
-            String path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             string newDate = System.DateTime.Now.ToString("MM_dd_yy");
             try
             {
