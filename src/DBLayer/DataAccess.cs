@@ -15,8 +15,6 @@ namespace DBLayer
     {
         private readonly HttpClient client;
 
-        public string userdetails { get; private set; }
-
         public DataAccess()
         {
             string baseUrl = Environment.GetEnvironmentVariable("API_BASE_URL");
@@ -48,7 +46,7 @@ namespace DBLayer
         /// </summary>
         public void updateDesktopAppVersion(int userid, string version)
         {
-            userdetails = Task.Run(() => post("updateDesktopAppVersion", new { userid, version })).GetAwaiter().GetResult();
+            Task.Run(() => post("updateDesktopAppVersion", new { userid, version })).GetAwaiter().GetResult();
         }
 
         private async Task<string> post(string route, object body)

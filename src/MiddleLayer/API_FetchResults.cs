@@ -82,19 +82,15 @@ namespace MiddleLayer
         /// </summary>
         public static void updateDestopVersion(int userid, string version)
         {
-            string result = string.Empty;
             using (var callClientAPI = new DBLayer.DataAccess())
             {
                 try
                 {
                     callClientAPI.updateDesktopAppVersion(userid, version);
-
-                    var t = callClientAPI.userdetails;
                 }
                 catch (Exception ex)
                 {
                     Utility.LogWrite("Error (updateDestopVersion):", ex.Message);
-                    result = string.Empty;
                 }
             }
 
